@@ -24,7 +24,7 @@ public class GuiManager : MonoSingleton<GuiManager>
 	public GameObject goldGui;
 	public GameObject healthGui;
 
-    GameObject infoObject;
+    public GameObject infoObject;
 
 	List<LootMessageVector> messages = new List<LootMessageVector>();
 

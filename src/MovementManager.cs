@@ -166,8 +166,8 @@ public class MovementManager : MonoSingleton<MovementManager> {
 				
 				decreaseRageTimer = 0;
 				// The decay rate compounds each interval, so a long run loses rage faster and
-				// faster.
-				rage.decreasePercentagePerSecond *= (1.0f + rage.decayIncreaseFactor);
+				// faster; the RageDecay upgrade slows the growth.
+				rage.decreasePercentagePerSecond *= (1.0f + decayIncrease);
 			}
 			
 			decreaseRageTimer += Time.deltaTime;

@@ -418,7 +418,15 @@ public class PersistentDataManager : MonoSingleton<PersistentDataManager>{
 	}
 
 	
+	/// <summary>
+	/// Banks the run: its gold, doubled with DoubleGold, plus the gold of the quests it completed.
+	/// </summary>
 	public void LevelEnded(){
+		gold += doubleGold ? levelGold * 2 : levelGold;
+		foreach(Quest q in levelCompletedQuests){
+			gold += q.GoldOnComplete;
+		}
+		Highscore = (int)distance;
 	}
 	
 	public int Gold{

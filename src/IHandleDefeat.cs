@@ -1,0 +1,3 @@
+public interface IHandleDefeat {
+	void TakeDamage(int damage);
+}
