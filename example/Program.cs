@@ -91,6 +91,16 @@ public static class Program
         if (data != null) s.Append(F(" levelGold={0} gold={1} distance={2:F1} zones={3}", data.LevelGold, data.Gold, data.Distance, data.ZoneChanges));
         ThemeManager themes = Find<ThemeManager>();
         if (themes != null && themes.CurrentTheme != null) s.Append(" theme=" + themes.CurrentTheme.name);
+        // What a player would see coming: fighters and items on screen, with stance, x and lane.
+        foreach (Collidable c in Object.FindObjectsOfType(typeof(Collidable)))
+        {
+            Vector3 p = c.transform.position;
+            bool own = mob != null && c.transform.root == mob.transform;
+            if (!own && Mathf.Abs(p.x - Camera.main.transform.position.x) < Camera.main.orthographicSize * Camera.main.aspect)
+            {
+                s.Append(F(" {0}:{1}@{2:F2},{3:F2}", c.transform.root.name, c.Type, p.x, p.y));
+            }
+        }
         QuestManager quests = Find<QuestManager>();
         if (quests != null)
         {

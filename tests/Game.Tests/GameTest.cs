@@ -61,6 +61,17 @@ public abstract class GameTest : IDisposable
         Assert.True(condition());
     }
 
+    /// <summary>Marks quests done in the save, then lets QuestManager refill its slots.</summary>
+    protected static void Complete(params string[] quests)
+    {
+        foreach (string id in quests)
+        {
+            Data.QuestCompleted(id);
+            Data.QuestInactive(id);
+        }
+        QuestManager.Instance.Start();
+    }
+
     protected static PlayerMob Player
     {
         get { return MovementManager.Instance.PlayerMob as PlayerMob; }

@@ -85,6 +85,7 @@ public class JobTests : GameTest
         Data.MaxRageLevel = 1;
         Data.AttackLevel = 5;
         Data.GodBarInfoShown = true;
+        Complete("kill5", "distance60", "gold100");
         PlayerMob mob = StartLevel();
         MovementManager.Instance.Rage = 4;
         Spawn(Prefabs.RedWarrior, 0.8f);
@@ -93,6 +94,7 @@ public class JobTests : GameTest
         Spawn(Prefabs.RedWarrior, 0.8f);
         Do("wait 0.5");
         Assert.True(mob.GodMode);
+        Assert.True(Data.QuestAlreadyCompleted("god1"));
         Assert.Equal(0.5f, Time.timeScale);
         Assert.Equal(5, MovementManager.Instance.Rage, 3);
         Assert.True(mob.godFlash.activeSelf);

@@ -115,26 +115,13 @@ public class RuleTests : GameTest
         Assert.Equal("x|", EncryptedPlayerPrefs.GetString("cq", null));
     }
 
-    /// <summary>Completes the two quests of zone level 0, so that the level 1 quests come next.</summary>
-    private static void CompleteFirstQuests()
-    {
-        foreach (string id in new[] { "kill5", "distance60" })
-        {
-            Data.QuestCompleted(id);
-            Data.QuestInactive(id);
-        }
-        QuestManager.Instance.Start();
-    }
-
     [Fact]
     public void QuestSelection_TakesTheLowestZoneLevelLeft()
     {
-        CompleteFirstQuests();
+        Complete("kill5", "distance60");
         Assert.Equal(1, Data.LowestQuestLevel);
         Assert.Equal(new[] { "gold100", "rage1" }, QuestManager.Instance.ActiveQuests.ConvertAll(q => q.QuestID).ToArray().OrderBy());
-        Data.QuestCompleted("gold100");
-        Data.QuestInactive("gold100");
-        QuestManager.Instance.Start();
+        Complete("gold100");
         Assert.Equal(new[] { "god1", "rage1" }, QuestManager.Instance.ActiveQuests.ConvertAll(q => q.QuestID).ToArray().OrderBy());
     }
 
@@ -142,7 +129,7 @@ public class RuleTests : GameTest
     public void TimedQuests_HoldLevelNeedsTheExactLevelAndAWindowRunningOutClearsProgress()
     {
         Data.MaxRageLevel = 3;
-        CompleteFirstQuests();
+        Complete("kill5", "distance60");
         StartLevel();
         Quest rage = QuestManager.Instance.ActiveQuests.Find(q => q.QuestID == "rage1");
         Quest gold = QuestManager.Instance.ActiveQuests.Find(q => q.QuestID == "gold100");
@@ -164,6 +151,32 @@ public class RuleTests : GameTest
         Assert.True(gold.Timer > 0);
         Do("wait 0.6");
         Assert.Equal(0, gold.CurrentAmount);
+    }
+
+    [Fact]
+    public void ThemeSequence_NextZoneThenTheListThenRandomThemesWithoutASpawnedFinalOne()
+    {
+        StartLevel();
+        ThemeManager themes = ThemeManager.Instance;
+        themes.ChangeTheme();
+        Do("wait 0.1");
+        Assert.Equal("Cave", themes.CurrentTheme.name);
+        Assert.Equal(30, themes.LastChangeOffset);
+        themes.ChangeTheme();
+        Do("wait 0.1");
+        Assert.Equal("Mountain", themes.CurrentTheme.name);
+        Assert.True(Data.FinalThemeSpawned);
+        Assert.Equal(1, Count("Mountain"));
+        // Past the list's end a random theme comes, never the spawned final one; each random pick
+        // raises the difficulty, a NextZone does not.
+        foreach (string theme in new[] { "Forest", "Cave", "Forest" })
+        {
+            themes.ChangeTheme();
+            Do("wait 0.1");
+            Assert.Equal(theme, themes.CurrentTheme.name);
+        }
+        Assert.Equal(2, GameManager.Instance.DifficultyLevel);
+        Assert.True(Data.VallhallaReached);
     }
 
     [Fact]
