@@ -26,6 +26,6 @@ public class SocialManager : MonoSingleton<SocialManager>
 
     public void GetHighscore()
     {
-        PersistentDataManager.Instance.Highscore = bestScore;
+        MonoSingleton<PersistentDataManager>.Instance.Highscore = bestScore;
     }
 }
