@@ -97,9 +97,8 @@ public static class Prefabs
         info.gameObject.AddComponent<SetTextColor>().color = Color.yellow;
         UnlockedEnemyInfo = NewPopup("UnlockedEnemyInfo", "LOC_UNLOCKED_ENEMY");
 
-        // Both end in AnimationEvents.BeginGameOver.
-        NoRageInfo = NewInfo("NoRageInfo", "LOC_NO_RAGE", "BeginGameOver");
-        NoGateBashInfo = NewInfo("NoGateBashInfo", "LOC_NO_GATE_BASH", "BeginGameOver");
+        NoRageInfo = NewInfo("NoRageInfo", "LOC_NO_RAGE");
+        NoGateBashInfo = NewInfo("NoGateBashInfo", "LOC_NO_GATE_BASH");
         ForestInfo = NewZoneInfo("ForestInfo", "LOC_ZONE_FOREST");
         CaveInfo = NewZoneInfo("CaveInfo", "LOC_ZONE_CAVE");
         MountainInfo = NewZoneInfo("MountainInfo", "LOC_ZONE_MOUNTAIN");
@@ -185,11 +184,12 @@ public static class Prefabs
         return p;
     }
 
-    private static GameObject NewInfo(string name, string text, string lastEvent)
+    /// <summary>A game-over popup whose animation ends in AnimationEvents.BeginGameOver.</summary>
+    private static GameObject NewInfo(string name, string text)
     {
         GameObject i = Make.Prefab(name, 3, 1);
         Make.Text("Text", i.transform, text, 0, 0, true);
-        Make.Anim(i, true, Make.Clip(name + "Show", 2, WrapMode.Once, Make.Event(2, lastEvent)));
+        Make.Anim(i, true, Make.Clip(name + "Show", 2, WrapMode.Once, Make.Event(2, "BeginGameOver")));
         i.AddComponent<AnimationEvents>();
         return i;
     }

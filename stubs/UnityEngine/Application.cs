@@ -129,22 +129,12 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            int v;
-            string s;
-            return Values.TryGetValue(key, out s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             string s;
             return Values.TryGetValue(key, out s) ? s : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static void DeleteAll() { Values.Clear(); }
 

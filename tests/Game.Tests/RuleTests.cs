@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -120,9 +121,9 @@ public class RuleTests : GameTest
     {
         Complete("kill5", "distance60");
         Assert.Equal(1, Data.LowestQuestLevel);
-        Assert.Equal(new[] { "gold100", "rage1" }, QuestManager.Instance.ActiveQuests.ConvertAll(q => q.QuestID).ToArray().OrderBy());
+        Assert.Equal(new[] { "gold100", "rage1" }, QuestManager.Instance.ActiveQuests.Select(q => q.QuestID).OrderBy(id => id));
         Complete("gold100");
-        Assert.Equal(new[] { "god1", "rage1" }, QuestManager.Instance.ActiveQuests.ConvertAll(q => q.QuestID).ToArray().OrderBy());
+        Assert.Equal(new[] { "god1", "rage1" }, QuestManager.Instance.ActiveQuests.Select(q => q.QuestID).OrderBy(id => id));
     }
 
     [Fact]
@@ -227,14 +228,5 @@ public class RuleTests : GameTest
         Start();
         Assert.Equal(0, Data.Gold);
         Assert.Equal(2, Data.HealthLevel);
-    }
-}
-
-internal static class Sorting
-{
-    public static string[] OrderBy(this string[] items)
-    {
-        System.Array.Sort(items);
-        return items;
     }
 }
