@@ -419,9 +419,10 @@ public class PersistentDataManager : MonoSingleton<PersistentDataManager>{
 
 	
 	/// <summary>
-	/// Banks the run: its gold, doubled with DoubleGold, plus the gold of the quests it completed.
+	/// Banks a run of the Level scene: its gold, doubled with DoubleGold, plus the gold of the quests it completed.
 	/// </summary>
 	public void LevelEnded(){
+		if(Application.loadedLevelName != "Level") return;
 		gold += doubleGold ? levelGold * 2 : levelGold;
 		foreach(Quest q in levelCompletedQuests){
 			gold += q.GoldOnComplete;

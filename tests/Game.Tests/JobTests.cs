@@ -342,9 +342,11 @@ public class JobTests : GameTest
         WaitUntil(() => GameObject.Find("RageInfo") != null, 2);
         Assert.Equal(0, Data.Distance);
 
+        Data.LevelGold = 25; // left over from an earlier run, already banked
         Do("click EndTutorial");
         Do("wait 0.2");
         Assert.Equal("Score", Application.loadedLevelName);
+        Assert.Equal(0, Data.Gold);
         Assert.True(GameObject.Find("ScoreboardTutorialMask") != null);
         Do("load Shop");
         Assert.True(GameObject.Find("BuyUpgrade") != null);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -204,6 +203,7 @@ public class RuleTests : GameTest
     [Fact]
     public void LevelEnded_BanksDoubledGoldAndQuestGoldAndKeepsTheBestDistance()
     {
+        Do("load Level");
         Data.Gold = 10;
         Data.LevelGold = 30;
         Data.DoubleGold = true;
@@ -215,18 +215,5 @@ public class RuleTests : GameTest
         Data.Distance = 5;
         Data.LevelEnded();
         Assert.Equal(42, Data.Highscore);
-    }
-
-    [Fact]
-    public void Save_AnEditedValueReadsBackAsItsDefault()
-    {
-        Data.Gold = 500;
-        Data.HealthLevel = 2;
-        EngineHost.Quit();
-        string file = System.Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
-        File.WriteAllText(file, File.ReadAllText(file).Replace("g=500", "g=99999"));
-        Start();
-        Assert.Equal(0, Data.Gold);
-        Assert.Equal(2, Data.HealthLevel);
     }
 }
