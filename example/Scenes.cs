@@ -55,7 +55,7 @@ public static class Scenes
 
     private static Quest NewQuest(string id, Quest.QuestType type, int amount, int gold, int zoneChanges, string title)
     {
-        return new Quest { QuestID = id, Type = type, Amount = amount, GoldOnComplete = gold, RequiredZoneChanges = zoneChanges, Title = title, AndroidAchievement = "achievement_" + id };
+        return new Quest { QuestID = id, Type = type, Amount = amount, GoldOnComplete = gold, RequiredZoneChanges = zoneChanges, Title = title, Achievement = "achievement_" + id };
     }
 
     private static Transform NewCamera()

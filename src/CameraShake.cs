@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shake and SmallShake share intensity, decay and originPosition. A full shake takes over from a
-/// small one, and a small one started during a full shake waits until the full shake ends.
+/// small one, and a small one requested during a full shake is dropped.
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
@@ -115,7 +115,7 @@ public class CameraShake : MonoBehaviour
 
     public void SmallShake()
     {
-        if (!shakingSmall)
+        if (!shakingSmall && !shaking)
         {
             originPosition = transform.position;
             intensity = smallShakeIntensity;

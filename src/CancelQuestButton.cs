@@ -21,6 +21,8 @@ public class CancelQuestButton : MonoBehaviour {
 	bool allowCancel = false;
 	// Use this for initialization
 	public void Start () {
+		moneyNeeded = int.MaxValue;
+		allowCancel = false;
 		System.Collections.Generic.List<Quest> aQuests = new System.Collections.Generic.List<Quest>();
 		aQuests = MonoSingleton<QuestManager>.Instance.ActiveQuests;
 		if(quest == CancelType.Quest1 && aQuests.Count>0)

@@ -24,8 +24,9 @@ public class LocaliseText: MonoBehaviour
 	
 	private void Update()
 	{
-		// Resets the label every frame anything else changes it, keeping the localised text.
-		if (this.label != null && this.label.text != locaString)
+		// Resets the label every frame anything else changes it, keeping the localised text; a
+		// label without a localisation is left alone.
+		if (this.label != null && locaString != null && this.label.text != locaString)
 		{
 			this.label.text = locaString;
 		}

@@ -130,9 +130,7 @@ public class Quest
 	
 	public string Achievement{
 		set{ achievement = value;}
-		// The getter returns AndroidAchievement, not the field that the setter writes, so a value
-		// set through Achievement is not read back.
-		get{return AndroidAchievement;}
+		get{return achievement;}
 	}
 	
 	public string QuestID

@@ -501,6 +501,10 @@ public class QuestManager : MonoSingleton<QuestManager>
                     {
                         q.Timer = q.Duration;
                     }
+                    if (q.MultiRun)
+                    {
+                        PersistentDataManager.Instance.UpdateActiveQuest(q.QuestID, q.CurrentAmount);
+                    }
                 }
             }
 

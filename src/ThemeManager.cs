@@ -15,13 +15,13 @@ public class ThemeManager : MonoSingleton<ThemeManager> {
 	bool useRandomTheme = false;
 
 	void Start(){
-		InstantiateTheme();
-		
 		// StartTheme is stored one-based, so zero means no start theme is set. The index is only
 		// moved forward, never back.
 		if(MonoSingleton<PersistentDataManager>.Instance.StartTheme>0 && MonoSingleton<PersistentDataManager>.Instance.StartTheme - 1 >= idx){
 			idx = MonoSingleton<PersistentDataManager>.Instance.StartTheme - 1;
 		}
+		
+		InstantiateTheme();
 	}
 	
 	void InstantiateTheme(){

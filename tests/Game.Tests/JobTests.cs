@@ -42,6 +42,9 @@ public class JobTests : GameTest
         Assert.Equal(3, mob.Health);
         Assert.Contains("Sound: Grunt", Log);
 
+        // Both sides hit: the camera shakes, and comes to rest where the shake found it.
+        Camera.main.GetComponent<CameraShake>().shakeOnEnemyHit = true;
+        float cameraY = Camera.main.transform.position.y;
         EnemyMob blue = Spawn(Prefabs.BlueWarrior, 0.8f).GetComponent<EnemyMob>();
         Do("wait 0.5");
         Assert.Equal(2, mob.Health);
@@ -56,6 +59,8 @@ public class JobTests : GameTest
         Spawn(Prefabs.BlueWarrior, 0.6f);
         Do("wait 0.5");
         Assert.Equal(1, mob.Health);
+        Do("wait 5");
+        Assert.Equal(cameraY, Camera.main.transform.position.y);
     }
 
     [Fact]
@@ -86,6 +91,9 @@ public class JobTests : GameTest
         Data.AttackLevel = 5;
         Data.GodBarInfoShown = true;
         Complete("kill5", "distance60", "gold100");
+        Quest god = QuestManager.Instance.ActiveQuests.Find(q => q.QuestID == "god1");
+        god.MultiRun = true;
+        god.Amount = 2;
         PlayerMob mob = StartLevel();
         MovementManager.Instance.Rage = 4;
         Spawn(Prefabs.RedWarrior, 0.8f);
@@ -94,7 +102,8 @@ public class JobTests : GameTest
         Spawn(Prefabs.RedWarrior, 0.8f);
         Do("wait 0.5");
         Assert.True(mob.GodMode);
-        Assert.True(Data.QuestAlreadyCompleted("god1"));
+        // A god-mode quest of two god modes over several runs saves the first.
+        Assert.Equal("1", Data.QuestAlreadyActive("god1"));
         Assert.Equal(0.5f, Time.timeScale);
         Assert.Equal(5, MovementManager.Instance.Rage, 3);
         Assert.True(mob.godFlash.activeSelf);
@@ -257,6 +266,19 @@ public class JobTests : GameTest
         Assert.Equal(2, QuestManager.Instance.ActiveQuests.Count);
         Assert.Contains("Analytics: Quest distance60 canceled", Log);
         Assert.Contains("Achievement: achievement_distance60", Log);
+
+        // With no quest left to draw, the emptied second slot's button charges nothing.
+        Complete(QuestManager.Instance.Quests.ConvertAll(q => q.QuestID).ToArray());
+        Data.Gold = 10000;
+        Do("load Score");
+        Do("wait 4");
+        Do("click CancelQuest1");
+        Do("wait 1.1");
+        Assert.Single(QuestManager.Instance.ActiveQuests);
+        int gold = Data.Gold;
+        Do("click CancelQuest2");
+        Do("wait 1.1");
+        Assert.Equal(gold, Data.Gold);
     }
 
     [Fact]
@@ -312,6 +334,11 @@ public class JobTests : GameTest
         GuiManager.Instance.PauseInfo("one two three four five six seven eight");
         Do("wait 0.1");
         Assert.Equal("one two three four five\n six seven eight", GameObject.Find("PauseInfo").GetComponentInChildren<TextMesh>().text);
+
+        // A label without a localisation keeps its own text.
+        TextMesh plain = Make.Text("Plain", null, "Ragnar", 0, 0, true);
+        Do("wait 0.1");
+        Assert.Equal("Ragnar", plain.text);
     }
 
     [Fact]

@@ -177,6 +177,11 @@ public class RuleTests : GameTest
         }
         Assert.Equal(2, GameManager.Instance.DifficultyLevel);
         Assert.True(Data.VallhallaReached);
+
+        // A start theme in the save is the first zone.
+        Data.StartTheme = 2;
+        Do("load Level");
+        Assert.Equal("Mountain", ThemeManager.Instance.CurrentTheme.name);
     }
 
     [Fact]
